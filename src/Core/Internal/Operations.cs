@@ -1,0 +1,231 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+
+namespace Core
+{
+    
+    public class Operations
+    {
+        public static int WindowSize;
+        public string Filename;
+
+        public Dictionary<string, int> Variables = new Dictionary<string, int>();
+        public int Accumulator = 0;
+        public int StackX = 0;
+        public int StackY = 0;
+        public int[] Memory = new int[256];
+        public int pointer = 0;
+
+        public int[] PixBufferR = new int[WindowSize];
+        public int[] PixBufferG = new int[WindowSize];
+        public int[] PixBufferB = new int[WindowSize];
+
+        public Operations(int pixBufSize)
+        {
+            WindowSize = pixBufSize;
+            PixBufferR = new int[Math.Max(WindowSize, 0)];
+            PixBufferG = new int[Math.Max(WindowSize, 0)];
+            PixBufferB = new int[Math.Max(WindowSize, 0)];
+        }
+
+        private int ResolveValue(string shite)
+        {
+            int value;
+
+            // Is it a variable?
+            if (shite.Any(char.IsLetter))
+            {
+                // is it a special name?
+                switch (shite)
+                {
+                    case "ACC":
+                        return Accumulator;
+                    case "RAX":
+                        return StackX;
+                    case "RAY":
+                        return StackY;
+                    default:
+                        Variables.TryGetValue(shite, out value); // no matter what, we are returning 'value', whether it being 0 by default or not
+                        return value;
+                }
+                
+            }
+            // Not a variable, so parse normally
+            int.TryParse(shite, out value);
+            return value;
+
+        }
+
+
+        public void ExecuteCommand(ComponentType type, string[] args)
+        {
+            switch (type)
+            {
+                case ComponentType.NVAR:
+                    var newVar = args[1];
+                    var newNum = ResolveValue(args[2]);
+                    Variables.Add(newVar, newNum);
+                    break;
+                case ComponentType.RVAR:
+                    var remVar = args[1];
+                    Variables.Remove(remVar);
+                    break;
+                case ComponentType.SVAR:
+                    var editVar = args[1];
+                    var editNum = ResolveValue(args[2]);
+                    Variables[editVar]= editNum;
+                    break;
+                case ComponentType.LDA:
+                    Accumulator = Memory[ResolveValue(args[1])];
+                    break;
+                case ComponentType.STA:
+                    Memory[ResolveValue(args[1])] = Accumulator;
+                    break;
+                // copy ACC -> RAX
+                case ComponentType.LDX:
+                    StackX = Accumulator;
+                    break;
+                // copy ACC -> RAY
+                case ComponentType.LDY:
+                    StackY = Accumulator;
+                    break;
+                // copy RAX -> ACC
+                case ComponentType.STX:
+                    Accumulator = StackX;
+                    break;
+                // copy RAY -> ACC
+                case ComponentType.STY:
+                    Accumulator = StackY;
+                    break;
+                case ComponentType.SEA:
+                    Accumulator = ResolveValue(args[1]);
+                    break;
+                case ComponentType.JZE:
+                    break;
+                case ComponentType.JMP:
+                    pointer = ResolveValue(args[1]) - 1;
+                    break;
+                case ComponentType.SFG:
+                    break;
+                case ComponentType.RFG:
+                    break;
+                case ComponentType.ADD:
+                    Accumulator = StackX + StackY;
+                    break;
+                case ComponentType.SUB:
+                    Accumulator = StackX - StackY;
+                    break;
+                case ComponentType.MUL:
+                    Accumulator = StackX * StackY;
+                    break;
+                case ComponentType.DIV:
+                    Accumulator = StackX / StackY;
+                    break;
+                case ComponentType.PRA:
+                    Console.WriteLine(Accumulator);
+                    break;
+                case ComponentType.PRX:
+                    Console.WriteLine(StackX);
+                    break;
+                case ComponentType.PRY:
+                    Console.WriteLine(StackY);
+                    break;
+                case ComponentType.PRM:
+                    int.TryParse(args[1], out int tmpMemory);
+                    Console.WriteLine(Memory[tmpMemory]);
+                    break;
+                case ComponentType.HLT:
+                    while (true)
+                    {
+                    }
+            }
+        }
+        
+        // EQUPARSERLOOP
+        // 1) Get number of lines in equ / how many commands
+        // 2) we will be running the commands in a loop, and we will keep track of the pointer
+        //    well, increment it whenever a command is done
+
+        public void EquParserLoop(string equ)
+        {
+            var lines = equ.Split(new[] { "\r\n", "\r", "\n" }, StringSplitOptions.None);
+
+
+            while (pointer < lines.Length)
+            {
+                string[] args = lines[pointer].Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries);
+
+                if (args.Length == 0)
+                {
+                    pointer ++;
+                    continue;
+                }
+
+                var combutten = args[0];
+                
+                // Probably the most horrible way of determining execution, ever.
+                switch (combutten)
+                {
+                    case "::":
+                        break;
+                    case "NVAR":
+                        ExecuteCommand(ComponentType.NVAR, args);
+                        break;
+                    case "RVAR":
+                        ExecuteCommand(ComponentType.RVAR, args);
+                        break;
+                    case "SVAR":
+                        ExecuteCommand(ComponentType.SVAR, args);
+                        break;
+                    case "LDA":
+                        ExecuteCommand(ComponentType.LDA, args);
+                        break;
+                    case "STA":
+                        ExecuteCommand(ComponentType.STA, args);
+                        break;
+                    case "LDX":
+                        ExecuteCommand(ComponentType.LDX, args);
+                        break;
+                    case "LDY":
+                        ExecuteCommand(ComponentType.LDY, args);
+                        break;
+                    case "STX":
+                        ExecuteCommand(ComponentType.STX, args);
+                        break;
+                    case "STY":
+                        ExecuteCommand(ComponentType.STY, args);
+                        break;
+                    case "SEA":
+                        ExecuteCommand(ComponentType.SEA, args);
+                        break;
+                    case "JMP":
+                        ExecuteCommand(ComponentType.JMP, args);
+                        break;
+                    case "ADD":
+                        ExecuteCommand(ComponentType.ADD, args);
+                        break;
+                    case "PRA":
+                        ExecuteCommand(ComponentType.PRA, args);
+                        break;
+                    case "PRX":
+                        ExecuteCommand(ComponentType.PRX, args);
+                        break;
+                    case "PRY":
+                        ExecuteCommand(ComponentType.PRY, args);
+                        break;
+                    case "PRM":
+                        ExecuteCommand(ComponentType.PRM, args);
+                        break;
+                    case "HLT":
+                        ExecuteCommand(ComponentType.HLT, args);
+                        break;
+                }
+
+                pointer ++;
+            }
+            
+        }
+    }
+}
