@@ -54,10 +54,14 @@ namespace Core
             Assert.Equal(4, operations.Accumulator);
         }
 
-        [Fact]
-        public void AddSumsTheRegisters()
+        [Theory]
+        [InlineData("ADD", 19)]
+        [InlineData("SUB", 11)]
+        [InlineData("MUL", 60)]
+        [InlineData("DIV", 3)]
+        public void ArithmeticPutsTheResultOfXAndYInTheAccumulator(string operation, int accumulator)
         {
-            Assert.Equal(12, Run("SEA 5\nLDX\nSEA 7\nLDY\nADD").Accumulator);
+            Assert.Equal(accumulator, Run("SEA 15\nLDX\nSEA 4\nLDY\n" + operation).Accumulator);
         }
 
         [Fact]
@@ -67,6 +71,15 @@ namespace Core
 
             Assert.Equal(1, operations.Accumulator);
             Assert.Equal(1, operations.StackX);
+        }
+
+        [Theory]
+        [InlineData("SFG ZERO", 1)]
+        [InlineData("SFG ZERO\nRFG ZERO", 2)]
+        [InlineData("", 2)]
+        public void JzeJumpsOnlyWhenTheZeroFlagIsSet(string flags, int accumulator)
+        {
+            Assert.Equal(accumulator, Run(flags + "\nSEA 1\nJZE 99\nSEA 2").Accumulator);
         }
 
         [Fact]

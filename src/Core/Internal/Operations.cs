@@ -12,6 +12,7 @@ namespace Core
         public string Filename;
 
         public Dictionary<string, int> Variables = new Dictionary<string, int>();
+        public Dictionary<string, bool> Flags = new Dictionary<string, bool>();
         public int Accumulator = 0;
         public int StackX = 0;
         public int StackY = 0;
@@ -103,13 +104,19 @@ namespace Core
                     Accumulator = ResolveValue(args[1]);
                     break;
                 case ComponentType.JZE:
+                    if (Flags.TryGetValue("ZERO", out bool zero) && zero)
+                    {
+                        pointer = ResolveValue(args[1]) - 1;
+                    }
                     break;
                 case ComponentType.JMP:
                     pointer = ResolveValue(args[1]) - 1;
                     break;
                 case ComponentType.SFG:
+                    Flags[args[1]] = true;
                     break;
                 case ComponentType.RFG:
+                    Flags[args[1]] = false;
                     break;
                 case ComponentType.ADD:
                     Accumulator = StackX + StackY;
@@ -203,8 +210,26 @@ namespace Core
                     case "JMP":
                         ExecuteCommand(ComponentType.JMP, args);
                         break;
+                    case "JZE":
+                        ExecuteCommand(ComponentType.JZE, args);
+                        break;
+                    case "SFG":
+                        ExecuteCommand(ComponentType.SFG, args);
+                        break;
+                    case "RFG":
+                        ExecuteCommand(ComponentType.RFG, args);
+                        break;
                     case "ADD":
                         ExecuteCommand(ComponentType.ADD, args);
+                        break;
+                    case "SUB":
+                        ExecuteCommand(ComponentType.SUB, args);
+                        break;
+                    case "MUL":
+                        ExecuteCommand(ComponentType.MUL, args);
+                        break;
+                    case "DIV":
+                        ExecuteCommand(ComponentType.DIV, args);
                         break;
                     case "PRA":
                         ExecuteCommand(ComponentType.PRA, args);
