@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace Core
@@ -27,7 +28,7 @@ namespace Core
         [Fact]
         public void VariablesAreCreatedSetAndRemoved()
         {
-            Operations operations = Run("NVAR a 1\nSVAR a 4\nNVAR b a\nSVAR c b\nRVAR a");
+            Operations operations = Run("NVAR a 1\nSVAR a 4\nNVAR b 2\nNVAR b a\nSVAR c b\nRVAR a");
 
             Assert.False(operations.Variables.ContainsKey("a"));
             Assert.Equal(4, operations.Variables["b"]);
@@ -71,6 +72,15 @@ namespace Core
 
             Assert.Equal(1, operations.Accumulator);
             Assert.Equal(1, operations.StackX);
+        }
+
+        [Fact]
+        public void HltEndsTheProgram()
+        {
+            Task<Operations> run = Task.Run(() => Run("SEA 1\nHLT\nSEA 2"));
+
+            Assert.True(run.Wait(5000));
+            Assert.Equal(1, run.Result.Accumulator);
         }
 
         [Theory]

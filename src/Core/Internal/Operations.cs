@@ -67,7 +67,7 @@ namespace Core
                 case ComponentType.NVAR:
                     var newVar = args[1];
                     var newNum = ResolveValue(args[2]);
-                    Variables.Add(newVar, newNum);
+                    Variables[newVar] = newNum;
                     break;
                 case ComponentType.RVAR:
                     var remVar = args[1];
@@ -144,9 +144,9 @@ namespace Core
                     Console.WriteLine(Memory[tmpMemory]);
                     break;
                 case ComponentType.HLT:
-                    while (true)
-                    {
-                    }
+                    // the loop's step takes the pointer past the last line, so the program ends
+                    pointer = int.MaxValue - 1;
+                    break;
             }
         }
         
