@@ -31,15 +31,15 @@ namespace Core
             PixBufferB = new int[Math.Max(WindowSize, 0)];
         }
 
-        private int ResolveValue(string shite)
+        private int ResolveValue(string operand)
         {
             int value;
 
             // Is it a variable?
-            if (shite.Any(char.IsLetter))
+            if (operand.Any(char.IsLetter))
             {
                 // is it a special name?
-                switch (shite)
+                switch (operand)
                 {
                     case "ACC":
                         return Accumulator;
@@ -48,13 +48,13 @@ namespace Core
                     case "RAY":
                         return StackY;
                     default:
-                        Variables.TryGetValue(shite, out value); // no matter what, we are returning 'value', whether it being 0 by default or not
+                        Variables.TryGetValue(operand, out value); // no matter what, we are returning 'value', whether it being 0 by default or not
                         return value;
                 }
                 
             }
             // Not a variable, so parse normally
-            int.TryParse(shite, out value);
+            int.TryParse(operand, out value);
             return value;
 
         }
@@ -170,10 +170,10 @@ namespace Core
                     continue;
                 }
 
-                var combutten = args[0];
+                var command = args[0];
                 
                 // Probably the most horrible way of determining execution, ever.
-                switch (combutten)
+                switch (command)
                 {
                     case "::":
                         break;
