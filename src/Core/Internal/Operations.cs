@@ -65,18 +65,13 @@ namespace Core
             switch (type)
             {
                 case ComponentType.NVAR:
-                    var newVar = args[1];
-                    var newNum = ResolveValue(args[2]);
-                    Variables[newVar] = newNum;
+                    Variables[args[1]] = ResolveValue(args[2]);
                     break;
                 case ComponentType.RVAR:
-                    var remVar = args[1];
-                    Variables.Remove(remVar);
+                    Variables.Remove(args[1]);
                     break;
                 case ComponentType.SVAR:
-                    var editVar = args[1];
-                    var editNum = ResolveValue(args[2]);
-                    Variables[editVar]= editNum;
+                    Variables[args[1]] = ResolveValue(args[2]);
                     break;
                 case ComponentType.LDA:
                     Accumulator = Memory[ResolveValue(args[1])];
